@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using DevExpress.XtraReports.UI;
+using DRARARO_Domain.GeoEntities;
+using DRARARO_Drawer.Commands;
+using DRARARO_Drawer.Drawers;
+using DRARARO_Reporting.BorehollReports;
+using DRARARO_Reporting.BorehollReports.Commands;
+using DRARARO_Utils;
+using DRARARO_Utils.UIServices;
+
+namespace TorroDex.GraphicalFormBuilders
+{
+    internal class CreatePrintingReport<T, TB, TR> : Command, IEntityDrawCommand
+        where T : IGeoEntity
+        where TB : IReportDrawer
+        where TR : IEntityReport<T>
+    {
+        private readonly T entity;
+        private readonly XtraReport report;
+
+        public CreatePrintingReport(T entity)
+            : base("PrintGeoColumn")
+        {
+            this.entity = entity;
+        }
+
+        public CreatePrintingReport(T entity, XtraReport report)
+            : base("AppendPrintGeoColumn")
+        {
+            this.entity = entity;
+            this.report = report;
+        }
+
+        protected override void ExecuteCore()
+        {
+            try
+            {
+                var createProfileImage = new ReportImageCreator<T, TB>(entity, EntityDrawer);
+                var image = createProfileImage.GenerateImage();
+                var reportBuilder = CreateReport(createProfileImage, image);
+                reportBuilder.Execute();
+            }
+            catch (Exception exc)
+            {
+                ShowMessage.ShowWarning("Произошла ошибка при печати графика."
+                        + Environment.NewLine +
+                        "Обратитесь в службу поддержки.");
+                new ErrorLog().LogError(exc);
+            }
+        }
+
+        private CreateReport<T, TR> CreateReport(ReportImageCreator<T, TB> createProfileImage, Image image)
+        {
+            if (report == null)
+            {
+                return new CreateReport<T, TR>(r =>
+                                                   {
+                                                       r.BindData(entity, image, createProfileImage.Scale);
+                                                       r.ShowPreview();
+                                                   });
+            }
+            return new CreateReport<T, TR>(r =>
+                                               {
+                                                   r.BindData(entity, image, createProfileImage.Scale);
+                                                   r.CreateDocument();
+                                                   report.Pages.AddRange(r.Pages);
+                                               });
+        }
+
+        public IReportDrawer EntityDrawer { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DRARARO_Domain.GeoEntities;
+using DRARARO_Profile;
+using DRARARO_Reporting.BorehollReports;
+using DRARARO_Utils.PrintServices;
+
+namespace TorroDex.GraphicalFormBuilders
+{
+    public class ProfileCreator
+    {
+        public void Create(Profile profile, Form host)
+        {
+            new CreateProfileCommand(profile, ShowReport).Execute();
+        }
+
+        public static void ShowReport(Paper paper, string printerName, List<Image> images, string[] scales)
+        {
+            var report = new ProfileReport(paper, printerName);
+            report.BindData(images, scales);
+            report.ShowPreview();
+        }
+    }
+}
