@@ -4,7 +4,6 @@ using DRARARO_Drawer.Commands;
 using DRARARO_Drawer.GraphicalFormBuilders;
 using DRARARO_Reporting;
 using DRARARO_Reporting.BorehollReports;
-using DRARARO_Utils.CommonUtils;
 using DRARARO_Utils.UIServices;
 
 namespace TorroDex.GraphicalFormBuilders

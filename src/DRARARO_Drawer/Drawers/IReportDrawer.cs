@@ -1,0 +1,12 @@
+using System.Drawing;
+using DRARARO_Domain.GeoEntities;
+
+namespace DRARARO_Drawer.Drawers
+{
+    public interface IReportDrawer
+    {
+        string Scale { get; }
+
+        Image Draw(IGeoEntity entity);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRARARO_Reporting
+{
+    public enum ExportTypes
+    {
+        PDF
+    }
+}

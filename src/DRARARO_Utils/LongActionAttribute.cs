@@ -1,0 +1,8 @@
+using PostSharp.Aspects;
+
+namespace DRARARO_Utils.UIServices
+{
+    public class LongActionAttribute : OnMethodBoundaryAspect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing.Printing;
+
+namespace DRARARO_Utils.PrintServices
+{
+    public enum Paper
+    {
+        A4 = PaperKind.A4
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for PostSharp's aspect base: without PostSharp's weaver an aspect is only a marker.
+using System;
+
+namespace PostSharp.Aspects
+{
+    public abstract class OnMethodBoundaryAspect : Attribute
+    {
+    }
+}
