@@ -1,38 +1,33 @@
-using System;
+namespace DRARARO_Domain.BusinessEntities;
 
-namespace DRARARO_Domain.BusinessEntities
+public class AcceptanceInfo
 {
-    public class AcceptanceInfo
-    {
-        public int OrdId { get; set; }
+    public int OrdId { get; set; }
 
-        public string SendingOrganization { get; set; }
+    public string SendingOrganization { get; set; }
 
-        public string SendingUser { get; set; }
+    public string SendingUser { get; set; }
 
-        public string ReceivingOrganization { get; set; }
+    public string ReceivingOrganization { get; set; }
 
-        public string ReceivingUser { get; set; }
+    public string ReceivingUser { get; set; }
 
-        public DateTime AcceptanceDate { get; set; }
-    }
+    public DateTime AcceptanceDate { get; set; }
+}
 
-    public class FundOutInfo
-    {
-        public int Id { get; set; }
+public class FundOutInfo
+{
+    public int Id { get; set; }
 
-        public string ReqNumberWithDate { get; set; }
-    }
+    public string ReqNumberWithDate { get; set; }
+}
 
-    public class InventoryInfo
-    {
-        public int OrdId { get; set; }
+public class InventoryInfo
+{
+    public int OrdId { get; set; }
+}
 
-        public string ObjectName { get; set; }
-    }
-
-    public class BorehollOrderResultInfo
-    {
-        public int BorehollId { get; set; }
-    }
+public class BorehollOrderResultInfo
+{
+    public int BorehollId { get; set; }
 }

@@ -1,12 +1,8 @@
-using System.Data;
-using DRARARO_Utils;
+namespace DRARARO_Drawer.Utils;
 
-namespace DRARARO_Drawer.Utils
+public class ImportDataFromTAB
 {
-    public class ImportDataFromTAB
-    {
-        public DataTable ImportData(string filePath) => Ogr.ReadTable(filePath, false);
+    public DataTable ImportData(string filePath) => Ogr.ReadTable(filePath, false);
 
-        public DataTable ImportDataWithGML(string filePath) => Ogr.ReadTable(filePath, true);
-    }
+    public DataTable ImportDataWithGML(string filePath) => Ogr.ReadTable(filePath, true);
 }

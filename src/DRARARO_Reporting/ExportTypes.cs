@@ -1,7 +1,6 @@
-namespace DRARARO_Reporting
+namespace DRARARO_Reporting;
+
+public enum ExportTypes
 {
-    public enum ExportTypes
-    {
-        PDF
-    }
+    PDF
 }

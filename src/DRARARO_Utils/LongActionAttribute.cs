@@ -1,8 +1,7 @@
 using PostSharp.Aspects;
 
-namespace DRARARO_Utils.UIServices
+namespace DRARARO_Utils.UIServices;
+
+public class LongActionAttribute : OnMethodBoundaryAspect
 {
-    public class LongActionAttribute : OnMethodBoundaryAspect
-    {
-    }
 }

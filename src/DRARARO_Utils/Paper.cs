@@ -1,9 +1,6 @@
-using System.Drawing.Printing;
+namespace DRARARO_Utils.PrintServices;
 
-namespace DRARARO_Utils.PrintServices
+public enum Paper
 {
-    public enum Paper
-    {
-        A4 = PaperKind.A4
-    }
+    A4 = PaperKind.A4
 }

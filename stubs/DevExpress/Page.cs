@@ -1,15 +1,7 @@
 // Stand-in for DevExpress XtraPrinting's page: one laid-out page image.
-using System.Drawing;
+namespace DevExpress.XtraPrinting;
 
-namespace DevExpress.XtraPrinting
+public class Page(Image image)
 {
-    public class Page
-    {
-        public Page(Image image)
-        {
-            Image = image;
-        }
-
-        public Image Image { get; }
-    }
+    public Image Image { get; } = image;
 }

@@ -1,137 +1,132 @@
 // Stand-in for DevExpress XtraReports' report engine: rows of cells and pictures laid out on A4 page images.
-using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.Drawing.Imaging;
-using System.Drawing.Printing;
-using System.IO;
-using System.Linq;
-using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using NPOI.HSSF.UserModel;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 
-namespace DevExpress.XtraReports.UI
+namespace DevExpress.XtraReports.UI;
+
+public class XtraReport
 {
-    public class XtraReport
+    public List<object[]> Rows { get; } = [];
+
+    public List<Page> Pages { get; } = [];
+
+    public PaperKind PaperKind { get; set; }
+
+    public string PrinterName { get; set; } = "";
+
+    public void AddRow(params object[] cells) => Rows.Add(cells);
+
+    public void AddTable(string title, DataTable table)
     {
-        private bool documentCreated;
-
-        public List<object[]> Rows { get; } = new List<object[]>();
-
-        public List<Page> Pages { get; } = new List<Page>();
-
-        public PaperKind PaperKind { get; set; }
-
-        public string PrinterName { get; set; } = "";
-
-        public void AddRow(params object[] cells) => Rows.Add(cells);
-
-        public void CreateDocument()
+        AddRow(title);
+        AddRow(table.Columns.Cast<DataColumn>().Select(column => column.Caption).ToArray());
+        foreach (DataRow row in table.Rows)
         {
-            documentCreated = true;
-            Pages.Clear();
-            var font = new Font(FontFamily.GenericSansSerif, 9);
-            var graphics = Graphics.FromImage(new Bitmap(1, 1));
-            var top = 2000f;
-            foreach (var row in Rows)
+            AddRow(row.ItemArray);
+        }
+    }
+
+    public void CreateDocument()
+    {
+        Pages.Clear();
+        var font = new Font(FontFamily.GenericSansSerif, 9);
+        var graphics = Graphics.FromImage(new Bitmap(1, 1));
+        var top = 2000f;
+        foreach (var row in Rows)
+        {
+            var width = 747f / row.Length;
+            var height = row.Max(cell => cell is Image image ? image.Height * Math.Min(1, width / image.Width) : graphics.MeasureString(Convert.ToString(cell), font, (int)width).Height + 4);
+            if (top + height > 1129)
             {
-                var width = 747f / row.Length;
-                var height = row.Max(cell => cell is Image image ? image.Height * Math.Min(1, width / image.Width) : graphics.MeasureString(Convert.ToString(cell), font, (int)width).Height + 4);
-                if (top + height > 1129)
+                Pages.Add(new Page(new Bitmap(827, 1169)));
+                graphics = Graphics.FromImage(Pages.Last().Image);
+                graphics.Clear(Color.White);
+                top = 40;
+            }
+            for (var i = 0; i < row.Length; i++)
+            {
+                if (row[i] is Image image)
                 {
-                    Pages.Add(new Page(new Bitmap(827, 1169)));
-                    graphics = Graphics.FromImage(Pages.Last().Image);
-                    graphics.Clear(Color.White);
-                    top = 40;
+                    graphics.DrawImage(image, 40 + i * width, top, Math.Min(width, image.Width), height);
+                    continue;
                 }
-                for (var i = 0; i < row.Length; i++)
-                {
-                    if (row[i] is Image image)
-                    {
-                        graphics.DrawImage(image, 40 + i * width, top, Math.Min(width, image.Width), height);
-                        continue;
-                    }
-                    graphics.DrawString(Convert.ToString(row[i]), font, Brushes.Black, new RectangleF(40 + i * width, top + 2, width, height));
-                    if (row.Length > 1)
-                    {
-                        graphics.DrawRectangle(Pens.Gray, 40 + i * width, top, width, height);
-                    }
-                }
-                top += height;
+                graphics.DrawString(Convert.ToString(row[i]), font, Brushes.Black, new RectangleF(40 + i * width, top, width, height));
             }
+            top += height;
         }
+    }
 
-        public void ShowPreview()
+    public void ShowPreview()
+    {
+        if (Pages.Count == 0)
         {
-            if (!documentCreated)
-            {
-                CreateDocument();
-            }
-            var form = new Form { Text = "Предварительный просмотр", Size = new Size(880, 900), AutoScroll = true, Tag = this };
-            for (var i = 0; i < Pages.Count; i++)
-            {
-                form.Controls.Add(new PictureBox { Image = Pages[i].Image, Bounds = new Rectangle(0, i * 1180, 827, 1169) });
-            }
-            form.Show();
+            CreateDocument();
         }
+        var form = new Form { Text = "Предварительный просмотр", Size = new Size(880, 900), AutoScroll = true, Tag = this };
+        for (var i = 0; i < Pages.Count; i++)
+        {
+            form.Controls.Add(new PictureBox { Image = Pages[i].Image, Bounds = new Rectangle(0, i * 1180, 827, 1169) });
+        }
+        form.Show();
+    }
 
-        public void Print()
+    public void Print()
+    {
+        var index = 0;
+        var document = new PrintDocument();
+        if (PrinterName != "")
         {
-            var index = 0;
-            var document = new PrintDocument();
-            if (PrinterName != "")
-            {
-                document.PrinterSettings.PrinterName = PrinterName;
-            }
-            document.PrintPage += (sender, e) =>
-            {
-                e.Graphics.DrawImage(Pages[index++].Image, e.PageBounds);
-                e.HasMorePages = index < Pages.Count;
-            };
-            document.Print();
+            document.PrinterSettings.PrinterName = PrinterName;
         }
-
-        public void ExportToPdf(string path)
+        document.PrintPage += (sender, e) =>
         {
-            var document = new PdfDocument();
-            foreach (var page in Pages)
-            {
-                var stream = new MemoryStream();
-                page.Image.Save(stream, ImageFormat.Png);
-                var pdfPage = document.AddPage();
-                using (var graphics = XGraphics.FromPdfPage(pdfPage))
-                {
-                    graphics.DrawImage(XImage.FromStream(stream), 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
-                }
-            }
-            document.Save(path);
-        }
+            e.Graphics.DrawImage(Pages[index++].Image, e.PageBounds);
+            e.HasMorePages = index < Pages.Count;
+        };
+        document.Print();
+    }
 
-        public void ExportToXls(string path)
+    public void ExportToPdf(string path)
+    {
+        var document = new PdfDocument();
+        foreach (var page in Pages)
         {
-            var workbook = new HSSFWorkbook();
-            var sheet = workbook.CreateSheet();
-            for (var i = 0; i < Rows.Count; i++)
+            var stream = new MemoryStream();
+            page.Image.Save(stream, ImageFormat.Png);
+            var pdfPage = document.AddPage();
+            using (var graphics = XGraphics.FromPdfPage(pdfPage))
             {
-                for (var j = 0; j < Rows[i].Length; j++)
-                {
-                    (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(Convert.ToString(Rows[i][j]));
-                }
-            }
-            using (var stream = File.Create(path))
-            {
-                workbook.Write(stream);
+                graphics.DrawImage(XImage.FromStream(stream), 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
             }
         }
+        document.Save(path);
+    }
 
-        public void BeginUpdate()
+    public void ExportToXls(string path)
+    {
+        var workbook = new HSSFWorkbook();
+        var sheet = workbook.CreateSheet();
+        for (var i = 0; i < Rows.Count; i++)
         {
+            for (var j = 0; j < Rows[i].Length; j++)
+            {
+                (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(Convert.ToString(Rows[i][j]));
+            }
         }
+        using (var stream = File.Create(path))
+        {
+            workbook.Write(stream);
+        }
+    }
 
-        public void EndUpdate()
-        {
-        }
+    public void BeginUpdate()
+    {
+    }
+
+    public void EndUpdate()
+    {
     }
 }

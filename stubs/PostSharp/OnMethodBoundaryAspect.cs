@@ -1,9 +1,6 @@
 // Stand-in for PostSharp's aspect base: without PostSharp's weaver an aspect is only a marker.
-using System;
+namespace PostSharp.Aspects;
 
-namespace PostSharp.Aspects
+public abstract class OnMethodBoundaryAspect : Attribute
 {
-    public abstract class OnMethodBoundaryAspect : Attribute
-    {
-    }
 }

@@ -1,12 +1,8 @@
-using System.Drawing;
-using DRARARO_Domain.GeoEntities;
+namespace DRARARO_Drawer.Drawers;
 
-namespace DRARARO_Drawer.Drawers
+public interface IReportDrawer
 {
-    public interface IReportDrawer
-    {
-        string Scale { get; }
+    string Scale { get; }
 
-        Image Draw(IGeoEntity entity);
-    }
+    Image Draw(IGeoEntity entity);
 }

@@ -1,27 +1,20 @@
-using System.Collections.Generic;
-using System.Drawing;
-using System.Drawing.Printing;
-using DevExpress.XtraReports.UI;
-using DRARARO_Utils.PrintServices;
+namespace DRARARO_Reporting.Common;
 
-namespace DRARARO_Reporting.Common
+public class PrintMapEmptyReport : XtraReport
 {
-    public class PrintMapEmptyReport : XtraReport
+    public PrintMapEmptyReport(Paper paper, string printerName)
     {
-        public PrintMapEmptyReport(Paper paper, string printerName)
-        {
-            PaperKind = (PaperKind)paper;
-            PrinterName = printerName;
-        }
+        PaperKind = (PaperKind)paper;
+        PrinterName = printerName;
+    }
 
-        public void BindData(List<Image> images, string scale, string text)
+    public void BindData(List<Image> images, string scale, string text)
+    {
+        AddRow(text);
+        foreach (var image in images)
         {
-            AddRow(text);
-            foreach (var image in images)
-            {
-                AddRow(image);
-            }
-            AddRow("Масштаб " + scale);
+            AddRow(image);
         }
+        AddRow("Масштаб " + scale);
     }
 }

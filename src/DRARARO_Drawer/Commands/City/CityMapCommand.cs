@@ -1,149 +1,130 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Drawing;
 using System.Globalization;
-using System.Linq;
-using System.Windows.Forms;
-using DRARARO_Domain.BusinessEntities;
-using DRARARO_Domain.GeoEntities;
-using DRARARO_Utils;
-using DRARARO_Utils.Consts;
-using DRARARO_Utils.PrintServices;
-using ShowPrintReport = System.Action<DRARARO_Utils.PrintServices.Paper, string, System.Collections.Generic.List<System.Drawing.Image>, string>;
 
-namespace DRARARO_Drawer.Commands.City
+namespace DRARARO_Drawer.Commands.City;
+
+public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image>, string> showPrintReport) : Command("OpenCityMap")
 {
-    public abstract class CityMapCommand : Command
+    protected readonly List<Boreholl> layer = CommonUtils.Data.Tables["boreholls"].Rows.Cast<DataRow>().Select(row => new Boreholl
     {
-        protected readonly List<Boreholl> layer = CommonUtils.Data.Tables["boreholls"].Rows.Cast<DataRow>().Select(row => new Boreholl
+        Id = int.Parse((string)row["id"]),
+        Name = (string)row["name"],
+        BorehollKind = (BorehollKind)int.Parse((string)row["kind"]),
+        X = double.Parse((string)row["x"], CultureInfo.InvariantCulture),
+        Y = double.Parse((string)row["y"], CultureInfo.InvariantCulture)
+    }).ToList();
+
+    protected readonly List<int> marked = [], picked = [];
+    protected readonly List<Hole[]> lines = [];
+    protected readonly List<Hole> holes = [];
+    protected Predicate<Boreholl> pickable;
+    protected string title = "Карта города";
+    private readonly PictureBox map = new() { Image = new Bitmap(800, 600), Dock = DockStyle.Fill };
+    private double left, top, metresPerPixel;
+    private Action<string> saver;
+
+    public Action<BorehollOrderResultInfo> OpenInfo { get; set; }
+
+    public List<BorehollOrderResultInfo> BorehollsOrderResults { get; set; }
+
+    public event Action<List<int>> BorehollsSelected;
+
+    protected virtual int MinimumZoom => 1;
+
+    public void SetSaver(Action<string> saver) => this.saver = saver;
+
+    protected override void ExecuteCore()
+    {
+        var points = layer.Concat(holes).Concat(lines.SelectMany(line => line)).ToList();
+        left = points.Min(point => point.X);
+        top = points.Max(point => point.Y);
+        metresPerPixel = Math.Max(Math.Max((points.Max(point => point.X) - left) / 740, (top - points.Min(point => point.Y)) / 540), MinimumZoom * 0.0254 / 96);
+        var form = new Form { Text = title, ClientSize = new Size(800, 625), Owner = host, Tag = this };
+        var tools = new ToolStrip();
+        tools.Items.Add("Печать", null, (sender, e) => showPrintReport(Paper.A4, "", [map.Image], "1:" + Math.Round(metresPerPixel * 96 / 0.0254)));
+        if (pickable != null)
         {
-            Id = int.Parse((string)row["id"]),
-            Name = (string)row["name"],
-            BorehollKind = (BorehollKind)Enum.Parse(typeof(BorehollKind), (string)row["kind"]),
-            X = double.Parse((string)row["x"], CultureInfo.InvariantCulture),
-            Y = double.Parse((string)row["y"], CultureInfo.InvariantCulture)
-        }).ToList();
-
-        protected readonly List<int> marked = new List<int>(), picked = new List<int>();
-        protected readonly List<Hole[]> lines = new List<Hole[]>();
-        protected readonly List<Hole> holes = new List<Hole>();
-        protected Predicate<Boreholl> pickable;
-        protected string title = "Карта города";
-        private readonly Form host;
-        private readonly ShowPrintReport showPrintReport;
-        private readonly PictureBox map = new PictureBox { Dock = DockStyle.Fill };
-        private double left, top, metresPerPixel;
-
-        protected CityMapCommand(Form host, ShowPrintReport showPrintReport)
-            : base("OpenCityMap")
-        {
-            this.host = host;
-            this.showPrintReport = showPrintReport;
-        }
-
-        public Action<BorehollOrderResultInfo> OpenInfo { get; set; }
-
-        public event Action<List<int>> BorehollsSelected;
-
-        internal int Zoom => (int)Math.Round(metresPerPixel * 96 / 0.0254);
-
-        protected virtual int MinimumZoom => 1;
-
-        protected override void ExecuteCore()
-        {
-            var form = new Form { Text = title, Size = new Size(800, 640), Owner = host, Tag = this };
-            var tools = new ToolStrip();
-            tools.Items.Add("Печать", null, (sender, e) =>
+            tools.Items.Add("Выбрать", null, (sender, e) =>
             {
-                var image = new Bitmap(map.Width, map.Height);
-                Draw(Graphics.FromImage(image));
-                showPrintReport(Paper.A4, "", new List<Image> { image }, "1:" + Zoom);
+                Confirm();
+                form.Close();
             });
-            if (pickable != null)
-            {
-                tools.Items.Add("Выбрать", null, (sender, e) =>
-                {
-                    Confirm();
-                    form.Close();
-                });
-            }
-            map.Paint += (sender, e) => Draw(e.Graphics);
-            map.MouseClick += (sender, e) =>
-            {
-                var boreholl = At(e.Location);
-                if (boreholl != null && pickable?.Invoke(boreholl) == true && !picked.Remove(boreholl.Id))
-                {
-                    picked.Add(boreholl.Id);
-                }
-                map.Invalidate();
-            };
-            map.MouseDoubleClick += (sender, e) =>
-            {
-                var boreholl = At(e.Location);
-                if (boreholl != null)
-                {
-                    OpenInfo?.Invoke(Info(boreholl.Id));
-                }
-            };
-            form.Controls.Add(map);
-            form.Controls.Add(tools);
-            form.Show();
-            Fit();
         }
-
-        internal PointF ToScreen(Hole hole) => new PointF(30 + (float)((hole.X - left) / metresPerPixel), 30 + (float)((top - hole.Y) / metresPerPixel));
-
-        protected virtual void Confirm() => BorehollsSelected?.Invoke(picked.ToList());
-
-        protected virtual BorehollOrderResultInfo Info(int id) => new BorehollOrderResultInfo { BorehollId = id };
-
-        protected virtual void DrawOver(Graphics graphics)
+        map.MouseClick += (sender, e) =>
         {
-        }
-
-        protected void AddProfiles(IEnumerable<Profile> profiles)
+            var boreholl = At(e.Location);
+            if (boreholl != null && pickable(boreholl) && !picked.Remove(boreholl.Id))
+            {
+                picked.Add(boreholl.Id);
+            }
+            Draw();
+        };
+        map.MouseDoubleClick += (sender, e) =>
         {
-            foreach (var chain in profiles.SelectMany(profile => profile.ActualChains))
+            if (At(e.Location) is Boreholl boreholl)
             {
-                lines.Add(new Hole[] { chain.From, chain.To });
-                marked.AddRange(new[] { chain.From.Id, chain.To.Id });
+                OpenInfo?.Invoke(BorehollsOrderResults?.Find(info => info.BorehollId == boreholl.Id) ?? new() { BorehollId = boreholl.Id });
             }
-        }
+        };
+        form.Controls.Add(map);
+        form.Controls.Add(tools);
+        Draw();
+        form.Show();
+    }
 
-        protected void AddProfiles(IEnumerable<ProfileInfo> profiles) => lines.AddRange(profiles.Select(profile => profile.Holes.ToArray()));
+    internal PointF ToScreen(Hole hole) => new PointF(30 + (float)((hole.X - left) / metresPerPixel), 30 + (float)((top - hole.Y) / metresPerPixel));
 
-        private void Fit()
+    protected virtual void Confirm()
+    {
+        BorehollsSelected?.Invoke(picked.ToList());
+        var area = layer.Where(boreholl => picked.Contains(boreholl.Id)).ToList();
+        if (saver != null && area.Count > 0)
         {
-            var points = layer.Concat(holes).Concat(lines.SelectMany(line => line)).ToList();
-            left = points.Min(point => point.X);
-            top = points.Max(point => point.Y);
-            var width = (points.Max(point => point.X) - left) / (map.Width - 60);
-            metresPerPixel = Math.Max(Math.Max(width, (top - points.Min(point => point.Y)) / (map.Height - 60)), MinimumZoom * 0.0254 / 96);
+            saver(string.Format(CultureInfo.InvariantCulture, "<gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>{0},{2} {1},{2} {1},{3} {0},{3} {0},{2}</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon>",
+                area.Min(boreholl => boreholl.X) - 10, area.Max(boreholl => boreholl.X) + 10, area.Min(boreholl => boreholl.Y) - 10, area.Max(boreholl => boreholl.Y) + 10));
         }
+    }
 
-        private Boreholl At(Point location) => layer.FirstOrDefault(boreholl => Math.Abs(ToScreen(boreholl).X - location.X) < 6 && Math.Abs(ToScreen(boreholl).Y - location.Y) < 6);
+    protected virtual void DrawOver(Graphics graphics)
+    {
+    }
 
-        private void Draw(Graphics graphics)
+    protected void DrawPoint(Graphics graphics, Hole hole, Brush brush, string text)
+    {
+        var point = ToScreen(hole);
+        graphics.FillRectangle(brush, point.X - 4, point.Y - 4, 9, 9);
+        graphics.DrawString(text, SystemFonts.DefaultFont, brush, point.X + 6, point.Y - 6);
+    }
+
+    protected void AddProfiles(IEnumerable<Profile> profiles)
+    {
+        foreach (var chain in profiles.SelectMany(profile => profile.ActualChains))
         {
-            Fit();
-            graphics.Clear(Color.White);
-            foreach (var line in lines)
-            {
-                graphics.DrawLines(new Pen(Color.Green, 2), line.Select(ToScreen).ToArray());
-            }
-            foreach (var hole in holes)
-            {
-                graphics.FillRectangle(Brushes.Black, ToScreen(hole).X - 4, ToScreen(hole).Y - 4, 8, 8);
-                graphics.DrawString(hole.Name + " " + hole.Z, SystemFonts.DefaultFont, Brushes.Black, ToScreen(hole).X + 5, ToScreen(hole).Y + 2);
-            }
-            DrawOver(graphics);
-            foreach (var boreholl in layer)
-            {
-                var brush = picked.Contains(boreholl.Id) ? Brushes.Blue : marked.Contains(boreholl.Id) ? Brushes.Red : Brushes.Gray;
-                graphics.FillEllipse(brush, ToScreen(boreholl).X - 4, ToScreen(boreholl).Y - 4, 8, 8);
-                graphics.DrawString(boreholl.Name, SystemFonts.DefaultFont, brush, ToScreen(boreholl).X + 5, ToScreen(boreholl).Y - 14);
-            }
+            lines.Add(new Hole[] { chain.From, chain.To });
+            marked.AddRange(new[] { chain.From.Id, chain.To.Id });
         }
+    }
+
+    protected void AddProfiles(IEnumerable<ProfileInfo> profiles) => lines.AddRange(profiles.Select(profile => profile.Holes.ToArray()));
+
+    private Boreholl At(Point location) => layer.FirstOrDefault(boreholl => Math.Abs(ToScreen(boreholl).X - location.X) < 6 && Math.Abs(ToScreen(boreholl).Y - location.Y) < 6);
+
+    private void Draw()
+    {
+        var graphics = Graphics.FromImage(map.Image);
+        graphics.Clear(Color.White);
+        foreach (var line in lines)
+        {
+            graphics.DrawLines(new Pen(Color.Green, 2), line.Select(ToScreen).ToArray());
+        }
+        foreach (var hole in holes)
+        {
+            DrawPoint(graphics, hole, Brushes.Black, hole.Name + " " + hole.Z);
+        }
+        DrawOver(graphics);
+        foreach (var boreholl in layer)
+        {
+            DrawPoint(graphics, boreholl, picked.Contains(boreholl.Id) ? Brushes.Blue : marked.Contains(boreholl.Id) ? Brushes.Red : Brushes.Gray, boreholl.Name);
+        }
+        map.Invalidate();
     }
 }

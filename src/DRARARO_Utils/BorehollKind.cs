@@ -1,0 +1,8 @@
+namespace DRARARO_Utils.Consts;
+
+public enum BorehollKind
+{
+    MainBorehollKind,
+    SimpleStaticSoundingBorehollKind,
+    DynamicSoundingBorehollKind
+}
