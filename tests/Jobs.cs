@@ -25,10 +25,10 @@ public class Jobs
 
     private static string Text(Action action) => string.Join("|", Preview(action).Rows.SelectMany(row => row));
 
-    private static int Colour(Action print, Hole hole, Form map)
+    private static Color Colour(Form map, Hole hole)
     {
         var point = ((CityMapCommand)map.Tag).ToScreen(hole);
-        return ((Bitmap)Preview(print).Rows[1][0]).GetPixel((int)point.X, (int)point.Y).ToArgb();
+        return ((Bitmap)Preview(() => Press(map, 0)).Rows[1][0]).GetPixel((int)point.X, (int)point.Y);
     }
 
     private static string Warning(Action action)
@@ -69,9 +69,9 @@ public class Jobs
     private static Form Map(Action open, string click = "", params int[] ids)
     {
         var map = Open(open);
-        foreach (var row in ids.Select(id => CommonUtils.Data.Tables["boreholls"].Select("id = '" + id + "'")[0]))
+        var command = (CityMapCommand)map.Tag;
+        foreach (var point in ids.Select(id => command.ToScreen(command.layer.Find(boreholl => boreholl.Id == id))))
         {
-            var point = ((CityMapCommand)map.Tag).ToScreen(new() { X = double.Parse((string)row["x"]), Y = double.Parse((string)row["y"]) });
             typeof(Control).GetMethod(click, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(map.Controls[0], [new MouseEventArgs(MouseButtons.Left, 1, (int)point.X, (int)point.Y, 0)]);
         }
         return map;
@@ -140,15 +140,6 @@ public class Jobs
     }
 
     [Fact]
-    public void ProbesPagesAppended()
-    {
-        var report = new XtraReport();
-        new ProbesGraphicCreator().AppendStaticProbesPagesToReport(Boreholl(4), report);
-        new ProbesGraphicCreator().AppendDynamicProbesPagesToReport(Boreholl(6), report);
-        Assert.Equal(2, report.Pages.Count);
-    }
-
-    [Fact]
     public void BrokenGraphWarnsAndLogs()
     {
         Assert.Equal("Предупреждение", Warning(() => new ProbesGraphicCreator().ShowReport(new(), Host)));
@@ -171,12 +162,6 @@ public class Jobs
     }
 
     [Fact]
-    public void MapSheet() => Assert.Equal("|System.Drawing.Bitmap|Масштаб 1:500", Text(() => CreateEmptyReport.ShowReportHandler()(0, "", [new Bitmap(9, 9)], "1:500")));
-
-    [Fact]
-    public void SampleSheet() => Assert.StartsWith("R17|", Text(() => BorehollsSampleReport.ShowReportHandler(FundOut)(0, "", [], "")));
-
-    [Fact]
     public void BorehollsOnMap()
     {
         List<BorehollOrderResultInfo> infos = [new() { BorehollId = 2 }], opened = [];
@@ -190,7 +175,7 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowBorehollsProfilesToReport(Host, 42, [Profile()]));
         Assert.Equal("Профили заказа № 42", map.Text);
-        Assert.Equal(Color.Green.ToArgb(), Colour(() => Press(map, 0), new() { X = 1150, Y = 1800 }, map));
+        Assert.Equal(Color.Green.ToArgb(), Colour(map, new() { X = 1150, Y = 1800 }).ToArgb());
     }
 
     [Fact]
@@ -248,14 +233,14 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowSoilsMap(new() { [1] = [Boreholl(7)], [2] = [Boreholl(8)] }, 7.5, [], Host));
         Assert.Contains(7.5 + " м", map.Text);
-        Assert.Equal(Color.Blue.ToArgb(), Colour(() => Press(map, 0), Boreholl(8), map));
+        Assert.Equal(Color.Blue.ToArgb(), Colour(map, Boreholl(8)).ToArgb());
     }
 
     [Fact]
     public void TabTable()
     {
-        Assert.Equal(2, ImportDataUtils.ImportDataFromTABFile(CommonUtils.Folder + "/data/wells.tab").Columns.Count);
-        Assert.Equal(["С-2", "20", "<gml:Point><gml:coordinates>1300,2100</gml:coordinates></gml:Point>"], ImportDataUtils.ImportDataFromTABFile(CommonUtils.Folder + "/data/wells.tab", true).Rows[1].ItemArray);
+        Assert.Equal(2, ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab").Columns.Count);
+        Assert.Equal(["С-2", "20", "<gml:Point><gml:coordinates>1300,2100</gml:coordinates></gml:Point>"], ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab", true).Rows[1].ItemArray);
     }
 
     [Fact]

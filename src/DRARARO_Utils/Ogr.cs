@@ -16,7 +16,7 @@ internal static class Ogr
         }
         var layer = OGR_DS_GetLayer(dataset, 0);
         var definition = OGR_L_GetLayerDefn(layer);
-        var table = new DataTable(Path.GetFileNameWithoutExtension(path));
+        var table = new DataTable();
         for (var i = 0; i < OGR_FD_GetFieldCount(definition); i++)
         {
             table.Columns.Add(Marshal.PtrToStringAnsi(OGR_Fld_GetNameRef(OGR_FD_GetFieldDefn(definition, i))));

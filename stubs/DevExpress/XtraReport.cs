@@ -38,7 +38,7 @@ public class XtraReport
         foreach (var row in Rows)
         {
             var width = 747f / row.Length;
-            var height = row.Max(cell => cell is Image image ? image.Height * Math.Min(1, width / image.Width) : graphics.MeasureString(Convert.ToString(cell), font, (int)width).Height + 4);
+            var height = row.Max(cell => cell is Image image ? image.Height * Math.Min(1, width / image.Width) : graphics.MeasureString(cell + "", font, (int)width).Height + 4);
             if (top + height > 1129)
             {
                 Pages.Add(new Page(new Bitmap(827, 1169)));
@@ -53,7 +53,7 @@ public class XtraReport
                     graphics.DrawImage(image, 40 + i * width, top, Math.Min(width, image.Width), height);
                     continue;
                 }
-                graphics.DrawString(Convert.ToString(row[i]), font, Brushes.Black, new RectangleF(40 + i * width, top, width, height));
+                graphics.DrawString(row[i] + "", font, Brushes.Black, new RectangleF(40 + i * width, top, width, height));
             }
             top += height;
         }
@@ -97,10 +97,8 @@ public class XtraReport
             var stream = new MemoryStream();
             page.Image.Save(stream, ImageFormat.Png);
             var pdfPage = document.AddPage();
-            using (var graphics = XGraphics.FromPdfPage(pdfPage))
-            {
-                graphics.DrawImage(XImage.FromStream(stream), 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
-            }
+            using var graphics = XGraphics.FromPdfPage(pdfPage);
+            graphics.DrawImage(XImage.FromStream(stream), 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
         }
         document.Save(path);
     }
@@ -113,13 +111,11 @@ public class XtraReport
         {
             for (var j = 0; j < Rows[i].Length; j++)
             {
-                (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(Convert.ToString(Rows[i][j]));
+                (sheet.GetRow(i) ?? sheet.CreateRow(i)).CreateCell(j).SetCellValue(Rows[i][j] + "");
             }
         }
-        using (var stream = File.Create(path))
-        {
-            workbook.Write(stream);
-        }
+        using var stream = File.Create(path);
+        workbook.Write(stream);
     }
 
     public void BeginUpdate()

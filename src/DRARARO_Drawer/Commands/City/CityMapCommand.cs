@@ -2,9 +2,10 @@ using System.Globalization;
 
 namespace DRARARO_Drawer.Commands.City;
 
-public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image>, string> showPrintReport) : Command("OpenCityMap")
+public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image>, string> showPrintReport, string title = "Карта города", Predicate<Boreholl> pickable = null)
+    : Command("OpenCityMap")
 {
-    protected readonly List<Boreholl> layer = CommonUtils.Data.Tables["boreholls"].Rows.Cast<DataRow>().Select(row => new Boreholl
+    protected internal readonly List<Boreholl> layer = CommonUtils.Data.Tables["boreholls"].Rows.Cast<DataRow>().Select(row => new Boreholl
     {
         Id = int.Parse((string)row["id"]),
         Name = (string)row["name"],
@@ -16,8 +17,8 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
     protected readonly List<int> marked = [], picked = [];
     protected readonly List<Hole[]> lines = [];
     protected readonly List<Hole> holes = [];
-    protected Predicate<Boreholl> pickable;
-    protected string title = "Карта города";
+    protected Predicate<Boreholl> pickable = pickable;
+    protected string title = title;
     private readonly PictureBox map = new() { Image = new Bitmap(800, 600), Dock = DockStyle.Fill };
     private double left, top, metresPerPixel;
     private Action<string> saver;
@@ -71,7 +72,7 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
         form.Show();
     }
 
-    internal PointF ToScreen(Hole hole) => new PointF(30 + (float)((hole.X - left) / metresPerPixel), 30 + (float)((top - hole.Y) / metresPerPixel));
+    internal PointF ToScreen(Hole hole) => new(30 + (float)((hole.X - left) / metresPerPixel), 30 + (float)((top - hole.Y) / metresPerPixel));
 
     protected virtual void Confirm()
     {
@@ -99,8 +100,8 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
     {
         foreach (var chain in profiles.SelectMany(profile => profile.ActualChains))
         {
-            lines.Add(new Hole[] { chain.From, chain.To });
-            marked.AddRange(new[] { chain.From.Id, chain.To.Id });
+            lines.Add([chain.From, chain.To]);
+            marked.AddRange([chain.From.Id, chain.To.Id]);
         }
     }
 
@@ -112,19 +113,10 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
     {
         var graphics = Graphics.FromImage(map.Image);
         graphics.Clear(Color.White);
-        foreach (var line in lines)
-        {
-            graphics.DrawLines(new Pen(Color.Green, 2), line.Select(ToScreen).ToArray());
-        }
-        foreach (var hole in holes)
-        {
-            DrawPoint(graphics, hole, Brushes.Black, hole.Name + " " + hole.Z);
-        }
+        lines.ForEach(line => graphics.DrawLines(new Pen(Color.Green, 2), line.Select(ToScreen).ToArray()));
+        holes.ForEach(hole => DrawPoint(graphics, hole, Brushes.Black, hole.Name + " " + hole.Z));
         DrawOver(graphics);
-        foreach (var boreholl in layer)
-        {
-            DrawPoint(graphics, boreholl, picked.Contains(boreholl.Id) ? Brushes.Blue : marked.Contains(boreholl.Id) ? Brushes.Red : Brushes.Gray, boreholl.Name);
-        }
+        layer.ForEach(boreholl => DrawPoint(graphics, boreholl, picked.Contains(boreholl.Id) ? Brushes.Blue : marked.Contains(boreholl.Id) ? Brushes.Red : Brushes.Gray, boreholl.Name));
         map.Invalidate();
     }
 }

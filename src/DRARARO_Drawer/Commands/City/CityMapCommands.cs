@@ -20,38 +20,19 @@ public class ShowBorehollsProfileToReport(Form host, ShowPrintReport showPrintRe
     }
 }
 
-public class OpenCityMapSelectBorehollsToAddToResult : CityMapCommand
-{
-    public OpenCityMapSelectBorehollsToAddToResult(Form host, ShowPrintReport showPrintReport, BorehollKind borehollKind)
-        : base(host, showPrintReport)
-    {
-        pickable = boreholl => boreholl.BorehollKind == borehollKind;
-    }
-}
+public class OpenCityMapSelectBorehollsToAddToResult(Form host, ShowPrintReport showPrintReport, BorehollKind borehollKind)
+    : CityMapCommand(host, showPrintReport, pickable: boreholl => boreholl.BorehollKind == borehollKind);
 
-public class OpenCityMapSelectBorehollsToAddToFundOut : CityMapCommand
+public class OpenCityMapSelectBorehollsToAddToFundOut(Form host, FundOutInfo fundOut, ShowPrintReport showPrintReport)
+    : CityMapCommand(host, showPrintReport, "Заявка № " + fundOut.ReqNumberWithDate, boreholl => true)
 {
-    public OpenCityMapSelectBorehollsToAddToFundOut(Form host, FundOutInfo fundOut, ShowPrintReport showPrintReport)
-        : base(host, showPrintReport)
-    {
-        title = "Заявка № " + fundOut.ReqNumberWithDate;
-        pickable = boreholl => true;
-    }
-
     public static int MinZoom { get; set; } = 1;
 
     protected override int MinimumZoom => MinZoom;
 }
 
-public class OpenCityMapPrintSampleBoreholls : CityMapCommand
-{
-    public OpenCityMapPrintSampleBoreholls(Form host, FundOutInfo fundOut, ShowPrintReport showPrintReport, ShowPrintReport showSampleReport)
-        : base(host, showSampleReport)
-    {
-        title = "Заявка № " + fundOut.ReqNumberWithDate;
-        pickable = boreholl => true;
-    }
-}
+public class OpenCityMapPrintSampleBoreholls(Form host, FundOutInfo fundOut, ShowPrintReport showPrintReport, ShowPrintReport showSampleReport)
+    : CityMapCommand(host, showSampleReport ?? showPrintReport, "Заявка № " + fundOut.ReqNumberWithDate, boreholl => true);
 
 public class OpenCityMapShowProfile(Form host, ShowPrintReport showPrintReport) : CityMapCommand(host, showPrintReport)
 {
