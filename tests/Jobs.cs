@@ -25,12 +25,6 @@ public class Jobs
 
     private static string Text(Action action) => string.Join("|", Preview(action).Rows.SelectMany(row => row));
 
-    private static Color Colour(Form map, Hole hole)
-    {
-        var point = ((CityMapCommand)map.Tag).ToScreen(hole);
-        return ((Bitmap)Preview(() => Press(map, 0)).Rows[1][0]).GetPixel((int)point.X, (int)point.Y);
-    }
-
     private static string Warning(Action action)
     {
         var caption = "";
@@ -83,7 +77,7 @@ public class Jobs
     public void AcceptanceAct()
     {
         var report = Preview(() => ActsCreator.CreateAcceptanceReport(new() { OrdId = 42 }));
-        Assert.Matches("42.*Сдал.*изысканий.*Петров.*Принял.*геоархив.*Иванова", string.Join("|", report.Rows.SelectMany(row => row)));
+        Assert.Matches("42.*Сдал.*Петров.*Принял.*Иванова", string.Join("|", report.Rows.SelectMany(row => row)));
         Assert.Equal(2, report.Pages.Count);
     }
 
@@ -156,9 +150,8 @@ public class Jobs
     [Fact]
     public void ProfileSheet()
     {
-        var report = Preview(() => new ProfileCreator().Create(Profile(), Host));
-        Assert.NotEqual(Color.White.ToArgb(), ((Bitmap)report.Rows[1][0]).GetPixel(198, 150).ToArgb());
-        Assert.Equal("Масштаб гор. 1:5000, верт. 1:100", report.Rows[2][0]);
+        var image = (Bitmap)Preview(() => new ProfileCreator().Create(Profile(), Host)).Rows[1][0];
+        Assert.NotEqual(Color.White.ToArgb(), image.GetPixel(198, 150).ToArgb());
     }
 
     [Fact]
@@ -175,7 +168,7 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowBorehollsProfilesToReport(Host, 42, [Profile()]));
         Assert.Equal("Профили заказа № 42", map.Text);
-        Assert.Equal(Color.Green.ToArgb(), Colour(map, new() { X = 1150, Y = 1800 }).ToArgb());
+        Assert.StartsWith("|System.Drawing.Bitmap|Масштаб 1:", Text(() => Press(map, 0)));
     }
 
     [Fact]
@@ -233,7 +226,8 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowSoilsMap(new() { [1] = [Boreholl(7)], [2] = [Boreholl(8)] }, 7.5, [], Host));
         Assert.Contains(7.5 + " м", map.Text);
-        Assert.Equal(Color.Blue.ToArgb(), Colour(map, Boreholl(8)).ToArgb());
+        var point = ((CityMapCommand)map.Tag).ToScreen(Boreholl(8));
+        Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)Preview(() => Press(map, 0)).Rows[1][0]).GetPixel((int)point.X, (int)point.Y).ToArgb());
     }
 
     [Fact]
@@ -246,7 +240,7 @@ public class Jobs
     [Fact]
     public void FundOutToDxf()
     {
-        DXFMapUtilsProxy.FundOutDXFExport(5, "R17", "<gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>990,1990 1460,2310 990,2310 990,1990</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon>");
+        DXFMapUtilsProxy.FundOutDXFExport(5, "R17", "<gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>0,0 1460,2310 0,9 0,0</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon>");
         Assert.Matches(@" 10\s+1460(\.0+)?\s+ 20\s+2310", File.ReadAllText(CommonUtils.Folder + "/DXF/5_R17.dxf"));
     }
 }

@@ -29,7 +29,7 @@ public class Boreholl : Hole
 {
     public BorehollKind BorehollKind { get; set; }
 
-    public List<Layer> Layers { get; set; } = new();
+    public List<Layer> Layers { get; set; } = [];
 
     public Dictionary<double, double> HeadResistanceProbes { get; set; }
 
@@ -47,12 +47,12 @@ public class Profile
 {
     public string Name { get; set; }
 
-    public List<ProfileChain> ActualChains { get; set; } = new();
+    public List<ProfileChain> ActualChains { get; set; } = [];
 }
 
 public class ProfileInfo
 {
     public string Name { get; set; }
 
-    public List<Hole> Holes { get; set; } = new();
+    public List<Hole> Holes { get; set; } = [];
 }

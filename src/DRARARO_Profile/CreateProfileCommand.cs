@@ -28,7 +28,7 @@ public class CreateProfileCommand(Profile profile, Action<Paper, string, List<Im
             {
                 var polygon = new[] { Point(i, k), Point(i + 1, k), Point(i + 1, k + 1), Point(i, k + 1) };
                 graphics.FillPolygon(SoilBrush(layers[k].Soil), polygon);
-                    graphics.DrawString(layers[k].Soil, LabelFont, Brushes.Black, (polygon[0].X + polygon[1].X) / 2 - 20, (polygon[0].Y + polygon[3].Y) / 2 - 6);
+                graphics.DrawString(layers[k].Soil, LabelFont, Brushes.Black, (polygon[0].X + polygon[1].X) / 2 - 20, (polygon[0].Y + polygon[3].Y) / 2 - 6);
             }
             graphics.DrawLine(new Pen(Color.Black, 3), Point(i, 0), Point(i, layers.Count));
             graphics.DrawString(boreholls[i].Name, LabelFont, Brushes.Black, Point(i, 0).X - 10, Point(i, 0).Y - 16);

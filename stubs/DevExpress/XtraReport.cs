@@ -33,12 +33,12 @@ public class XtraReport
     {
         Pages.Clear();
         var font = new Font(FontFamily.GenericSansSerif, 9);
-        var graphics = Graphics.FromImage(new Bitmap(1, 1));
+        Graphics graphics = null;
         var top = 2000f;
         foreach (var row in Rows)
         {
-            var width = 747f / row.Length;
-            var height = row.Max(cell => cell is Image image ? image.Height * Math.Min(1, width / image.Width) : graphics.MeasureString(cell + "", font, (int)width).Height + 4);
+            var image = row[0] as Image;
+            var height = image == null ? 20 : image.Height * Math.Min(1, 747f / image.Width);
             if (top + height > 1129)
             {
                 Pages.Add(new Page(new Bitmap(827, 1169)));
@@ -46,14 +46,13 @@ public class XtraReport
                 graphics.Clear(Color.White);
                 top = 40;
             }
-            for (var i = 0; i < row.Length; i++)
+            if (image != null)
             {
-                if (row[i] is Image image)
-                {
-                    graphics.DrawImage(image, 40 + i * width, top, Math.Min(width, image.Width), height);
-                    continue;
-                }
-                graphics.DrawString(row[i] + "", font, Brushes.Black, new RectangleF(40 + i * width, top, width, height));
+                graphics.DrawImage(image, 40, top, Math.Min(747, image.Width), height);
+            }
+            for (var i = 0; image == null && i < row.Length; i++)
+            {
+                graphics.DrawString(row[i] + "", font, Brushes.Black, new RectangleF(40 + i * 747 / row.Length, top, 747 / row.Length, height));
             }
             top += height;
         }

@@ -69,23 +69,25 @@ public class ShowIsoLinesCityMapCommand : CityMapCommand
     {
         double left = holes.Min(hole => hole.X), right = holes.Max(hole => hole.X), bottom = holes.Min(hole => hole.Y), top = holes.Max(hole => hole.Y);
         double low = holes.Min(hole => hole.Z), high = holes.Max(hole => hole.Z);
-        var grid = new Hole[41, 41];
-        for (var i = 0; i < 41 * 41; i++)
+        Hole Node(int i, int j)
         {
-            var node = grid[i / 41, i % 41] = new() { X = left + (right - left) * (i / 41) / 40, Y = bottom + (top - bottom) * (i % 41) / 40 };
+            var node = new Hole { X = left + (right - left) * i / 40, Y = bottom + (top - bottom) * j / 40 };
             var weights = holes.Select(hole => 1 / (Math.Pow(hole.X - node.X, 2) + Math.Pow(hole.Y - node.Y, 2) + 1e-9)).ToList();
             node.Z = holes.Select((hole, k) => hole.Z * weights[k]).Sum() / weights.Sum();
+            return node;
         }
-        for (var i = 0; i < 40 * 40 * 9; i++)
+        for (var i = 0; i < 40 * 40; i++)
         {
-            int x = i / 40 % 40, y = i % 40;
-            var z = low + (high - low) * (i / 1600 + 1) / 10;
-            var corners = new[] { grid[x, y], grid[x + 1, y], grid[x + 1, y + 1], grid[x, y + 1], grid[x, y] };
-            var crossings = corners.Zip(corners.Skip(1), (a, b) => new { a, b, t = (z - a.Z) / (b.Z - a.Z) }).Where(edge => edge.t >= 0 && edge.t < 1)
-                .Select(edge => new Hole { X = edge.a.X + (edge.b.X - edge.a.X) * edge.t, Y = edge.a.Y + (edge.b.Y - edge.a.Y) * edge.t }).ToList();
-            for (var k = 0; k + 1 < crossings.Count; k += 2)
+            var corners = new[] { Node(i / 40, i % 40), Node(i / 40 + 1, i % 40), Node(i / 40 + 1, i % 40 + 1), Node(i / 40, i % 40 + 1) };
+            for (var level = 1; level < 10; level++)
             {
-                isolines.Add([crossings[k], crossings[k + 1]]);
+                var z = low + (high - low) * level / 10;
+                var crossings = corners.Zip(corners.Skip(1).Append(corners[0]), (a, b) => (a, b, t: (z - a.Z) / (b.Z - a.Z))).Where(edge => edge.t >= 0 && edge.t < 1)
+                    .Select(edge => new Hole { X = edge.a.X + (edge.b.X - edge.a.X) * edge.t, Y = edge.a.Y + (edge.b.Y - edge.a.Y) * edge.t }).ToList();
+                for (var k = 0; k + 1 < crossings.Count; k += 2)
+                {
+                    isolines.Add([crossings[k], crossings[k + 1]]);
+                }
             }
         }
         base.ExecuteCore();
