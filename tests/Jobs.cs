@@ -134,10 +134,11 @@ public class Jobs
     }
 
     [Fact]
-    public void BrokenGraphWarnsAndLogs()
+    public void FailuresWarnAndLog()
     {
         Assert.Equal("Предупреждение", Warning(() => new ProbesGraphicCreator().ShowReport(new(), Host)));
-        Assert.Contains("NullReferenceException", File.ReadAllText(CommonUtils.Folder + "/TorroDex.log"));
+        Assert.Equal("Предупреждение", Warning(() => Loader.ShowIsoLines([], [], Host)));
+        Assert.Matches("(?s)NullReferenceException.*InvalidOperationException", File.ReadAllText(CommonUtils.Folder + "/TorroDex.log"));
     }
 
     [Fact]
@@ -158,9 +159,9 @@ public class Jobs
     public void BorehollsOnMap()
     {
         List<BorehollOrderResultInfo> infos = [new() { BorehollId = 2 }], opened = [];
-        Map(() => new CityMapLoader(opened.Add).ShowBorehollOnMap(Host, infos), "OnMouseDoubleClick", 2, 3);
+        Map(() => new CityMapLoader(opened.Add).ShowBorehollOnMap(Host, infos), "OnMouseDoubleClick", 2, 4);
         Assert.Same(infos[0], opened[0]);
-        Assert.Equal(3, opened[1].BorehollId);
+        Assert.Equal(4, opened[1].BorehollId);
     }
 
     [Fact]
@@ -175,26 +176,26 @@ public class Jobs
     public void PickOfAKind()
     {
         List<int> selected = [];
-        Press(Map(() => Loader.ShowBorehollsToSelect(Host, selected.AddRange, BorehollKind.SimpleStaticSoundingBorehollKind), "OnMouseClick", 1, 4, 5, 6, 5), 1);
-        Assert.Equal([4], selected);
+        Press(Map(() => Loader.ShowBorehollsToSelect(Host, selected.AddRange, BorehollKind.SimpleStaticSoundingBorehollKind), "OnMouseClick", 1, 3, 4), 1);
+        Assert.Equal([3], selected);
     }
 
     [Fact]
     public void PickForFundOut()
     {
         var handed = "";
-        Press(Map(() => Loader.ShowBorehollsToSelect(Host, FundOut, ids => handed += string.Concat(ids), (id, gml) => handed += id + gml), "OnMouseClick", 1, 5), 1);
-        Assert.Matches("^155<gml:Polygon>.*990,1990 1460,1990 1460,2310 990,2310 990,1990<", handed);
+        Press(Map(() => Loader.ShowBorehollsToSelect(Host, FundOut, ids => handed += string.Concat(ids), (id, gml) => handed += id + gml), "OnMouseClick", 1, 3), 1);
+        Assert.Matches("^135<gml:Polygon>.*990,1690 1160,1690 1160,2010 990,2010 990,1690<", handed);
     }
 
     [Fact]
     public void SampleMap()
     {
         var saved = "";
-        var map = Map(() => Loader.ShowMapPrintSampleBoreholls(Host, FundOut, (id, gml) => saved = gml), "OnMouseClick", 3);
+        var map = Map(() => Loader.ShowMapPrintSampleBoreholls(Host, FundOut, (id, gml) => saved = gml), "OnMouseClick", 2);
         Assert.StartsWith("R17|", Text(() => Press(map, 0)));
         Press(map, 1);
-        Assert.Contains("1590,1890 1610,1890 1610,1910", saved);
+        Assert.Contains("1290,2090 1310,2090", saved);
     }
 
     [Fact]
@@ -208,8 +209,8 @@ public class Jobs
     public void NewProfile()
     {
         List<KeyValuePair<int, int>> links = [];
-        Press(Map(() => Loader.CreateProfile(Host, [1, 2, 3], links.AddRange), "OnMouseClick", 3, 4, 1, 2), 1);
-        Assert.Equal("[3, 1][1, 2]", string.Concat(links));
+        Press(Map(() => Loader.CreateProfile(Host, [1, 2, 4], links.AddRange), "OnMouseClick", 4, 3, 1, 2), 1);
+        Assert.Equal("[4, 1][1, 2]", string.Concat(links));
     }
 
     [Fact]
@@ -217,8 +218,7 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowIsoLines([Boreholl(7), Boreholl(8), new() { X = 2900, Y = 2300, Z = 100 }], [], Host));
         var image = (Bitmap)Preview(() => Press(map, 0)).Rows[1][0];
-        Assert.Contains(Enumerable.Range(0, 480000), i => image.GetPixel(i % 800, i / 800).ToArgb() == Color.SaddleBrown.ToArgb());
-        Assert.Equal("Предупреждение", Warning(() => Loader.ShowIsoLines([], null, Host)));
+        Assert.Contains(Enumerable.Range(0, 480000), i => image.GetPixel(i % 800, i / 800) == Color.FromArgb(Color.SaddleBrown.ToArgb()));
     }
 
     [Fact]
@@ -226,14 +226,16 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowSoilsMap(new() { [1] = [Boreholl(7)], [2] = [Boreholl(8)] }, 7.5, [], Host));
         Assert.Contains(7.5 + " м", map.Text);
-        var point = ((CityMapCommand)map.Tag).ToScreen(Boreholl(8));
-        Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)Preview(() => Press(map, 0)).Rows[1][0]).GetPixel((int)point.X, (int)point.Y).ToArgb());
+        var image = (Bitmap)Preview(() => Press(map, 0)).Rows[1][0];
+        var colours = new[] { 7, 8 }.Select(id => image.GetPixel((int)((CityMapCommand)map.Tag).ToScreen(Boreholl(id)).X, (int)((CityMapCommand)map.Tag).ToScreen(Boreholl(id)).Y)).ToList();
+        Assert.NotEqual(colours[0], colours[1]);
+        Assert.NotEqual(Color.Black.ToArgb(), colours[0].ToArgb());
     }
 
     [Fact]
     public void TabTable()
     {
-        Assert.Equal(2, ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab").Columns.Count);
+        Assert.Equal(["С-2", "20"], ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab").Rows[1].ItemArray);
         Assert.Equal(["С-2", "20", "<gml:Point><gml:coordinates>1300,2100</gml:coordinates></gml:Point>"], ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab", true).Rows[1].ItemArray);
     }
 

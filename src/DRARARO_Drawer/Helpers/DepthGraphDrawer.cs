@@ -12,11 +12,7 @@ public abstract class DepthGraphDrawer : IReportDrawer
 
     public static float PixelsPerMetre(int scale) => 10000f / 2.54f / scale;
 
-    public static Brush SoilBrush(string soil)
-    {
-        var hash = soil.GetHashCode();
-        return new SolidBrush(Color.FromArgb(140 + (hash & 63), 140 + (hash >> 6 & 63), 140 + (hash >> 12 & 63)));
-    }
+    public static Brush SoilBrush(string soil) => new SolidBrush(Color.FromArgb(-1 - (soil.GetHashCode() & 0x7F7F7F)));
 
     public static Graphics Sheet(Image image, double from, double to, double step, Func<double, float> y)
     {

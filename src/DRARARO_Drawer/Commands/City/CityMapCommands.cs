@@ -56,7 +56,7 @@ public class OpenCityMapCreateProfile(Form host, ShowPrintReport showPrintReport
 
 public class ShowIsoLinesCityMapCommand : CityMapCommand
 {
-    private readonly List<Hole[]> isolines = [];
+    private readonly List<Hole> isolines = [];
 
     public ShowIsoLinesCityMapCommand(Form host, List<Hole> holes, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
         : base(host, showPrintReport)
@@ -71,34 +71,27 @@ public class ShowIsoLinesCityMapCommand : CityMapCommand
         double low = holes.Min(hole => hole.Z), high = holes.Max(hole => hole.Z);
         Hole Node(int i, int j)
         {
-            var node = new Hole { X = left + (right - left) * i / 40, Y = bottom + (top - bottom) * j / 40 };
+            var node = new Hole { X = left + (right - left) * i / 80, Y = bottom + (top - bottom) * j / 80 };
             var weights = holes.Select(hole => 1 / (Math.Pow(hole.X - node.X, 2) + Math.Pow(hole.Y - node.Y, 2) + 1e-9)).ToList();
-            node.Z = holes.Select((hole, k) => hole.Z * weights[k]).Sum() / weights.Sum();
+            node.Z = Math.Floor((holes.Select((hole, k) => hole.Z * weights[k]).Sum() / weights.Sum() - low) / (high - low) * 10);
             return node;
         }
-        for (var i = 0; i < 40 * 40; i++)
+        for (var i = 0; i < 80 * 80; i++)
         {
-            var corners = new[] { Node(i / 40, i % 40), Node(i / 40 + 1, i % 40), Node(i / 40 + 1, i % 40 + 1), Node(i / 40, i % 40 + 1) };
-            for (var level = 1; level < 10; level++)
+            var node = Node(i / 80, i % 80);
+            if (node.Z != Node(i / 80 + 1, i % 80).Z || node.Z != Node(i / 80, i % 80 + 1).Z)
             {
-                var z = low + (high - low) * level / 10;
-                var crossings = corners.Zip(corners.Skip(1).Append(corners[0]), (a, b) => (a, b, t: (z - a.Z) / (b.Z - a.Z))).Where(edge => edge.t >= 0 && edge.t < 1)
-                    .Select(edge => new Hole { X = edge.a.X + (edge.b.X - edge.a.X) * edge.t, Y = edge.a.Y + (edge.b.Y - edge.a.Y) * edge.t }).ToList();
-                for (var k = 0; k + 1 < crossings.Count; k += 2)
-                {
-                    isolines.Add([crossings[k], crossings[k + 1]]);
-                }
+                isolines.Add(node);
             }
         }
         base.ExecuteCore();
     }
 
-    protected override void DrawOver(Graphics graphics) => isolines.ForEach(isoline => graphics.DrawLine(Pens.SaddleBrown, ToScreen(isoline[0]), ToScreen(isoline[1])));
+    protected override void DrawOver(Graphics graphics) => isolines.ForEach(node => graphics.FillEllipse(Brushes.SaddleBrown, ToScreen(node).X - 2, ToScreen(node).Y - 2, 4, 4));
 }
 
 public class ShowSoilsMapOnCityMapCommand : CityMapCommand
 {
-    private static readonly Color[] Colors = { Color.Red, Color.Blue, Color.Green, Color.Orange, Color.Purple, Color.Brown };
     private readonly Dictionary<int, List<Hole>> depthsData;
 
     public ShowSoilsMapOnCityMapCommand(Form host, Dictionary<int, List<Hole>> depthsData, double depth, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
@@ -112,14 +105,14 @@ public class ShowSoilsMapOnCityMapCommand : CityMapCommand
 
     protected override void DrawOver(Graphics graphics)
     {
-        var index = 0;
+        var top = 10;
         foreach (var soil in depthsData)
         {
-            var brush = new SolidBrush(Colors[index % Colors.Length]);
-            soil.Value.ForEach(hole => DrawPoint(graphics, hole, brush, hole.Name));
-            graphics.FillRectangle(brush, 10, 10 + index * 16, 12, 12);
-            graphics.DrawString("ИГЭ " + soil.Key, SystemFonts.DefaultFont, Brushes.Black, 26, 10 + index * 16);
-            index++;
+            var brush = DepthGraphDrawer.SoilBrush("ИГЭ " + soil.Key);
+            soil.Value.ForEach(hole => DrawPoint(graphics, hole, brush, ""));
+            graphics.FillRectangle(brush, 10, top, 12, 12);
+            graphics.DrawString("ИГЭ " + soil.Key, SystemFonts.DefaultFont, Brushes.Black, 26, top);
+            top += 16;
         }
     }
 }
