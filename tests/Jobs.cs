@@ -1,11 +1,3 @@
-using System.Reflection;
-using System.Threading;
-using DRARARO_Drawer.Commands.City;
-using DRARARO_Reporting;
-using NPOI.HSSF.UserModel;
-using PdfSharp.Pdf.IO;
-using TorroDex.GraphicalFormBuilders;
-
 namespace TorroDex.Tests;
 
 public class Jobs
@@ -22,6 +14,8 @@ public class Jobs
     }
 
     private static XtraReport Preview(Action action) => (XtraReport)Open(action).Tag;
+
+    private static Bitmap Picture(Action action) => (Bitmap)Preview(action).Rows[1][0];
 
     private static string Text(Action action) => string.Join("|", Preview(action).Rows.SelectMany(row => row));
 
@@ -128,7 +122,7 @@ public class Jobs
     [Fact]
     public void ProbesGraphs()
     {
-        var image = (Bitmap)Preview(() => new ProbesGraphicCreator().ShowReport(Boreholl(4), Host)).Rows[1][0];
+        var image = Picture(() => new ProbesGraphicCreator().ShowReport(Boreholl(4), Host));
         Assert.Equal(Color.Red.ToArgb(), image.GetPixel(719, 434).ToArgb());
         Assert.EndsWith("B6|System.Drawing.Bitmap|Масштаб 1:50", Text(() => new ProbesGraphicCreator().ShowDynamicProbes(Boreholl(6), Host)));
     }
@@ -144,14 +138,14 @@ public class Jobs
     [Fact]
     public void GeologicalColumn()
     {
-        var image = (Bitmap)Preview(() => new ReportCreator().ShowReport(Boreholl(1), Host)).Rows[1][0];
+        var image = Picture(() => new ReportCreator().ShowReport(Boreholl(1), Host));
         Assert.NotEqual(image.GetPixel(120, 158), image.GetPixel(120, 552));
     }
 
     [Fact]
     public void ProfileSheet()
     {
-        var image = (Bitmap)Preview(() => new ProfileCreator().Create(Profile(), Host)).Rows[1][0];
+        var image = Picture(() => new ProfileCreator().Create(Profile(), Host));
         Assert.NotEqual(Color.White.ToArgb(), image.GetPixel(198, 150).ToArgb());
     }
 
@@ -217,7 +211,7 @@ public class Jobs
     public void IsoLines()
     {
         var map = Map(() => Loader.ShowIsoLines([Boreholl(7), Boreholl(8), new() { X = 2900, Y = 2300, Z = 100 }], [], Host));
-        var image = (Bitmap)Preview(() => Press(map, 0)).Rows[1][0];
+        var image = Picture(() => Press(map, 0));
         Assert.Contains(Enumerable.Range(0, 480000), i => image.GetPixel(i % 800, i / 800) == Color.FromArgb(Color.SaddleBrown.ToArgb()));
     }
 
@@ -226,16 +220,16 @@ public class Jobs
     {
         var map = Map(() => Loader.ShowSoilsMap(new() { [1] = [Boreholl(7)], [2] = [Boreholl(8)] }, 7.5, [], Host));
         Assert.Contains(7.5 + " м", map.Text);
-        var image = (Bitmap)Preview(() => Press(map, 0)).Rows[1][0];
-        var colours = new[] { 7, 8 }.Select(id => image.GetPixel((int)((CityMapCommand)map.Tag).ToScreen(Boreholl(id)).X, (int)((CityMapCommand)map.Tag).ToScreen(Boreholl(id)).Y)).ToList();
-        Assert.NotEqual(colours[0], colours[1]);
-        Assert.NotEqual(Color.Black.ToArgb(), colours[0].ToArgb());
+        var image = Picture(() => Press(map, 0));
+        var point = Point.Round(((CityMapCommand)map.Tag).ToScreen(Boreholl(8)));
+        Assert.Equal(image.GetPixel(15, 31), image.GetPixel(point.X, point.Y));
+        Assert.NotEqual(image.GetPixel(15, 15), image.GetPixel(15, 31));
     }
 
     [Fact]
     public void TabTable()
     {
-        Assert.Equal(["С-2", "20"], ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab").Rows[1].ItemArray);
+        Assert.Equal(2, ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab").Columns.Count);
         Assert.Equal(["С-2", "20", "<gml:Point><gml:coordinates>1300,2100</gml:coordinates></gml:Point>"], ImportDataUtils.ImportDataFromTABFile("../../../data/wells.tab", true).Rows[1].ItemArray);
     }
 

@@ -11,10 +11,7 @@ public class PrintMapEmptyReport : XtraReport
     public void BindData(List<Image> images, string scale, string text)
     {
         AddRow(text);
-        foreach (var image in images)
-        {
-            AddRow(image);
-        }
+        images.ForEach(image => AddRow(image));
         AddRow("Масштаб " + scale);
     }
 }

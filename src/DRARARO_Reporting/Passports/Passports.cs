@@ -1,3 +1,5 @@
+using DRARARO_Drawer.GraphicalFormBuilders;
+
 namespace DRARARO_Reporting.Passports;
 
 public class BorehollPassport : XtraReport
@@ -13,12 +15,8 @@ public class BorehollPassportLayers : XtraReport
 {
     public void BindData(Boreholl boreholl, Dictionary<LabTypes, DataTable> labTables)
     {
-        AddRow("Скважина " + boreholl.Name + ". Слои");
-        AddRow("Подошва, м", "Грунт");
-        foreach (var layer in boreholl.Layers)
-        {
-            AddRow(layer.Bottom, layer.Soil);
-        }
+        AddRow("Скважина " + boreholl.Name + ", слои");
+        AddRow(new GeoColumnReportBuilder().Draw(boreholl));
     }
 }
 
@@ -26,13 +24,8 @@ public class BorehollPassportProbes : XtraReport
 {
     public void BindData(Boreholl boreholl, Dictionary<LabTypes, DataTable> labTables)
     {
-        AddRow("Скважина " + boreholl.Name + ". Зондирование");
-        AddRow("Глубина, м", "Лобовое сопротивление", "Боковое сопротивление");
-        foreach (var probe in boreholl.HeadResistanceProbes)
-        {
-            boreholl.LateralResistanceProbes.TryGetValue(probe.Key, out var lateral);
-            AddRow(probe.Key, probe.Value, lateral);
-        }
+        AddRow("Скважина " + boreholl.Name + ", зондирование");
+        AddRow(new StaticProbesDrawer().Draw(boreholl));
         AddTable("Лабораторные определения", labTables[LabTypes.Class5F29]);
     }
 }
