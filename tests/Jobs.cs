@@ -43,9 +43,7 @@ public class Jobs
 
     private static DataTable Table(params string[] values)
     {
-        var table = new DataTable();
-        table.Columns.Add("SS_DEEP");
-        table.Columns.Add("col1010");
+        var table = new DataTable { Columns = { "SS_DEEP", "col1010" } };
         Array.ForEach(values, value => table.Rows.Add(value, value));
         return table;
     }
@@ -221,8 +219,8 @@ public class Jobs
         var map = Map(() => Loader.ShowSoilsMap(new() { [1] = [Boreholl(7)], [2] = [Boreholl(8)] }, 7.5, [], Host));
         Assert.Contains(7.5 + " м", map.Text);
         var image = Picture(() => Press(map, 0));
-        var point = Point.Round(((CityMapCommand)map.Tag).ToScreen(Boreholl(8)));
-        Assert.Equal(image.GetPixel(15, 31), image.GetPixel(point.X, point.Y));
+        var point = ((CityMapCommand)map.Tag).ToScreen(Boreholl(8));
+        Assert.Equal(image.GetPixel(15, 31), image.GetPixel((int)point.X, (int)point.Y));
         Assert.NotEqual(image.GetPixel(15, 15), image.GetPixel(15, 31));
     }
 

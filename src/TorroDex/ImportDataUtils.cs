@@ -1,5 +1,4 @@
 using DRARARO_Drawer.Utils;
-using System.Data;
 
 namespace TorroDex
 {

@@ -64,7 +64,7 @@ public class XtraReport
         {
             CreateDocument();
         }
-        var form = new Form { Text = "Предварительный просмотр", Size = new Size(880, 900), AutoScroll = true, Tag = this };
+        var form = new Form { Text = "Просмотр", Size = new Size(880, 900), AutoScroll = true, Tag = this };
         for (var i = 0; i < Pages.Count; i++)
         {
             form.Controls.Add(new PictureBox { Image = Pages[i].Image, Bounds = new Rectangle(0, i * 1180, 827, 1169) });

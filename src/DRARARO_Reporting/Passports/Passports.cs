@@ -7,7 +7,7 @@ public class BorehollPassport : XtraReport
     public void BindData(Boreholl boreholl, Dictionary<LabTypes, DataTable> labTables)
     {
         AddRow("Паспорт скважины " + boreholl.Name);
-        AddRow("X", boreholl.X, "Y", boreholl.Y, "Отметка устья", boreholl.Z);
+        AddRow("X", boreholl.X, "Y", boreholl.Y, "Z", boreholl.Z);
     }
 }
 

@@ -1,8 +1,4 @@
-using System;
-using System.Data;
-using DRARARO_Domain.BusinessEntities;
 using DRARARO_Reporting.Acts;
-using DRARARO_Utils;
 using PostSharp.Aspects;
 using DRARARO_Utils.UIServices;
 

@@ -1,14 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
-using DRARARO_Domain.GeoEntities;
-using DRARARO_Drawer.Helpers;
 using DRARARO_Reporting;
 using DRARARO_Reporting.Passports;
-using DRARARO_Utils.Consts;
-using DRARARO_Utils.Consts.Map.Geological;
 using DRARARO_Utils.UIServices;
 
 namespace TorroDex.GraphicalFormBuilders

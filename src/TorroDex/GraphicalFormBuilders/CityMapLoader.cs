@@ -1,14 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using DRARARO_Domain.BusinessEntities;
-using DRARARO_Domain.GeoEntities;
 using DRARARO_Drawer.Commands.City;
 using TorroDex.GraphicalFormBuilders;
-using DRARARO_Utils;
-using DRARARO_Utils.Consts;
-using DRARARO_Utils.PrintServices;
 
 namespace TorroDex.GraphicalFormBuilders
 {

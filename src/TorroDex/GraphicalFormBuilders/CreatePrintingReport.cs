@@ -1,12 +1,5 @@
-using System;
-using System.Drawing;
-using DevExpress.XtraReports.UI;
-using DRARARO_Domain.GeoEntities;
-using DRARARO_Drawer.Commands;
-using DRARARO_Drawer.Drawers;
 using DRARARO_Reporting.BorehollReports;
 using DRARARO_Reporting.BorehollReports.Commands;
-using DRARARO_Utils;
 using DRARARO_Utils.UIServices;
 
 namespace TorroDex.GraphicalFormBuilders

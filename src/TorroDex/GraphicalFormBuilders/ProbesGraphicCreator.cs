@@ -1,12 +1,6 @@
-using System.Windows.Forms;
-using DevExpress.XtraReports.UI;
-using DRARARO_Domain.GeoEntities;
 using DRARARO_Profile;
 using DRARARO_Reporting.BorehollReports;
-using DRARARO_Drawer.Commands;
 using DRARARO_Drawer.GraphicalFormBuilders;
-using DRARARO_Utils;
-using DRARARO_Utils.PrintServices;
 using DRARARO_Utils.UIServices;
 
 namespace TorroDex.GraphicalFormBuilders

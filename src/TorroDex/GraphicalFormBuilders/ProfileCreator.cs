@@ -1,10 +1,5 @@
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using DRARARO_Domain.GeoEntities;
 using DRARARO_Profile;
 using DRARARO_Reporting.BorehollReports;
-using DRARARO_Utils.PrintServices;
 
 namespace TorroDex.GraphicalFormBuilders
 {

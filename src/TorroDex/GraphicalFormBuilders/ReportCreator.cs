@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using DRARARO_Domain.GeoEntities;
-using DRARARO_Drawer.Commands;
 using DRARARO_Drawer.GraphicalFormBuilders;
 using DRARARO_Reporting;
 using DRARARO_Reporting.BorehollReports;

@@ -1,9 +1,3 @@
-using System;
-using System.Drawing;
-using System.Collections.Generic;
-using DRARARO_Utils.PrintServices;
-using DRARARO_Domain.BusinessEntities;
-using DRARARO_Reporting.Common;
 using DRARARO_Reporting.Passports;
 
 namespace TorroDex.GraphicalFormBuilders

@@ -2,7 +2,8 @@ using System.Globalization;
 
 namespace DRARARO_Drawer.Commands.City;
 
-public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image>, string> showPrintReport, string title = "Карта города", Predicate<Boreholl> pickable = null)
+public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image>, string> showPrintReport, string title = "Карта города", Predicate<Boreholl> pickable = null,
+    IEnumerable<Hole> holes = null, IEnumerable<ProfileInfo> profiles = null)
     : Command("OpenCityMap")
 {
     protected internal readonly List<Boreholl> layer = CommonUtils.Data.Tables["boreholls"].Rows.Cast<DataRow>().Select(row => new Boreholl
@@ -15,8 +16,8 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
     }).ToList();
 
     protected readonly List<int> marked = [], picked = [];
-    protected readonly List<Hole[]> lines = [];
-    protected readonly List<Hole> holes = [];
+    protected readonly List<Hole[]> lines = [.. (profiles ?? []).Select(profile => profile.Holes.ToArray())];
+    protected readonly List<Hole> holes = [.. holes ?? []];
     protected Predicate<Boreholl> pickable = pickable;
     protected string title = title;
     private readonly PictureBox map = new() { Image = new Bitmap(800, 600), Dock = DockStyle.Fill };
@@ -104,8 +105,6 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
             marked.AddRange([chain.From.Id, chain.To.Id]);
         }
     }
-
-    protected void AddProfiles(IEnumerable<ProfileInfo> profiles) => lines.AddRange(profiles.Select(profile => profile.Holes.ToArray()));
 
     private Boreholl At(Point location) => layer.FirstOrDefault(boreholl => Math.Abs(ToScreen(boreholl).X - location.X) < 6 && Math.Abs(ToScreen(boreholl).Y - location.Y) < 6);
 

@@ -54,16 +54,10 @@ public class OpenCityMapCreateProfile(Form host, ShowPrintReport showPrintReport
     protected override void Confirm() => addProfile(picked.Zip(picked.Skip(1), (from, to) => new KeyValuePair<int, int>(from, to)).ToList());
 }
 
-public class ShowIsoLinesCityMapCommand : CityMapCommand
+public class ShowIsoLinesCityMapCommand(Form host, List<Hole> holesWithHeights, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
+    : CityMapCommand(host, showPrintReport, holes: holesWithHeights, profiles: profiles)
 {
     private readonly List<Hole> isolines = [];
-
-    public ShowIsoLinesCityMapCommand(Form host, List<Hole> holes, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
-        : base(host, showPrintReport)
-    {
-        this.holes.AddRange(holes);
-        AddProfiles(profiles);
-    }
 
     protected override void ExecuteCore()
     {
@@ -90,28 +84,19 @@ public class ShowIsoLinesCityMapCommand : CityMapCommand
     protected override void DrawOver(Graphics graphics) => isolines.ForEach(node => graphics.FillEllipse(Brushes.SaddleBrown, ToScreen(node).X - 2, ToScreen(node).Y - 2, 4, 4));
 }
 
-public class ShowSoilsMapOnCityMapCommand : CityMapCommand
+public class ShowSoilsMapOnCityMapCommand(Form host, Dictionary<int, List<Hole>> depthsData, double depth, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
+    : CityMapCommand(host, showPrintReport, "Распределение грунтов на глубине " + depth + " м", null, depthsData.Values.SelectMany(soilHoles => soilHoles), profiles)
 {
-    private readonly Dictionary<int, List<Hole>> depthsData;
-
-    public ShowSoilsMapOnCityMapCommand(Form host, Dictionary<int, List<Hole>> depthsData, double depth, List<ProfileInfo> profiles, ShowPrintReport showPrintReport)
-        : base(host, showPrintReport)
-    {
-        this.depthsData = depthsData;
-        title = "Распределение грунтов на глубине " + depth + " м";
-        holes.AddRange(depthsData.Values.SelectMany(soilHoles => soilHoles));
-        AddProfiles(profiles);
-    }
-
     protected override void DrawOver(Graphics graphics)
     {
         var top = 10;
         foreach (var soil in depthsData)
         {
-            var brush = DepthGraphDrawer.SoilBrush("ИГЭ " + soil.Key);
+            var name = "ИГЭ " + soil.Key;
+            var brush = DepthGraphDrawer.SoilBrush(name);
             soil.Value.ForEach(hole => DrawPoint(graphics, hole, brush, ""));
             graphics.FillRectangle(brush, 10, top, 12, 12);
-            graphics.DrawString("ИГЭ " + soil.Key, SystemFonts.DefaultFont, Brushes.Black, 26, top);
+            graphics.DrawString(name, SystemFonts.DefaultFont, Brushes.Black, 26, top);
             top += 16;
         }
     }
