@@ -8,6 +8,4 @@ var boreholl = new Boreholl
 };
 var button = new Button { Text = "Паспорт скважины", Dock = DockStyle.Fill };
 button.Click += (sender, e) => new BorehollPassportCreator().Create(boreholl, null);
-var window = new Form();
-window.Controls.Add(button);
-Application.Run(window);
+Application.Run(new Form { Controls = { button } });

@@ -25,9 +25,10 @@ public class Jobs
         var timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
         timer.Tick += (sender, e) =>
         {
+            var box = Application.OpenForms.Cast<Form>().Last();
             timer.Stop();
-            caption = Application.OpenForms.Cast<Form>().Last().Text;
-            Application.OpenForms.Cast<Form>().Last().Close();
+            caption = box.Text;
+            box.Close();
         };
         action();
         return caption;

@@ -22,7 +22,7 @@ public class FundOutsReestr : XtraReport
 {
     public void BindData(FundOutInfo fundOut, DataTable holes, DataTable staticProbes, DataTable dynamicProbes)
     {
-        AddRow("Реестр выдачи, заявка № " + fundOut.ReqNumberWithDate);
+        AddRow("Реестр, заявка № " + fundOut.ReqNumberWithDate);
         AddTable("Выработки", holes);
         AddTable("Статическое зондирование", staticProbes);
         AddTable("Динамическое зондирование", dynamicProbes);

@@ -32,7 +32,6 @@ public class XtraReport
     public void CreateDocument()
     {
         Pages.Clear();
-        var font = new Font(FontFamily.GenericSansSerif, 9);
         Graphics graphics = null;
         var top = 2000f;
         foreach (var row in Rows)
@@ -52,7 +51,7 @@ public class XtraReport
             }
             for (var i = 0; image == null && i < row.Length; i++)
             {
-                graphics.DrawString(row[i] + "", font, Brushes.Black, new RectangleF(40 + i * 747 / row.Length, top, 747 / row.Length, height));
+                graphics.DrawString(row[i] + "", SystemFonts.DefaultFont, Brushes.Black, new RectangleF(40 + i * 747 / row.Length, top, 747 / row.Length, height));
             }
             top += height;
         }
