@@ -54,7 +54,7 @@ public abstract class CityMapCommand(Form host, Action<Paper, string, List<Image
         map.MouseClick += (sender, e) =>
         {
             var boreholl = At(e.Location);
-            if (boreholl != null && pickable(boreholl) && !picked.Remove(boreholl.Id))
+            if (boreholl != null && pickable?.Invoke(boreholl) == true && !picked.Remove(boreholl.Id))
             {
                 picked.Add(boreholl.Id);
             }
