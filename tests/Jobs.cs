@@ -129,6 +129,7 @@ public class Jobs
     [Fact]
     public void FailuresWarnAndLog()
     {
+        File.Delete(CommonUtils.Folder + "/TorroDex.log");
         Assert.Equal("Предупреждение", Warning(() => new ProbesGraphicCreator().ShowReport(new(), Host)));
         Assert.Equal("Предупреждение", Warning(() => Loader.ShowIsoLines([], [], Host)));
         Assert.Matches("(?s)NullReferenceException.*InvalidOperationException", File.ReadAllText(CommonUtils.Folder + "/TorroDex.log"));
