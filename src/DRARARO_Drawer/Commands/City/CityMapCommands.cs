@@ -70,14 +70,8 @@ public class ShowIsoLinesCityMapCommand(Form host, List<Hole> holesWithHeights, 
             node.Z = Math.Floor((holes.Select((hole, k) => hole.Z * weights[k]).Sum() / weights.Sum() - low) / (high - low) * 10);
             return node;
         }
-        for (var i = 0; i < 80 * 80; i++)
-        {
-            var node = Node(i / 80, i % 80);
-            if (node.Z != Node(i / 80 + 1, i % 80).Z || node.Z != Node(i / 80, i % 80 + 1).Z)
-            {
-                isolines.Add(node);
-            }
-        }
+        var grid = Enumerable.Range(0, 81 * 81).Select(i => Node(i / 81, i % 81)).ToList();
+        isolines.AddRange(grid.Where((node, i) => i < 80 * 81 && i % 81 < 80 && (node.Z != grid[i + 81].Z || node.Z != grid[i + 1].Z)));
         base.ExecuteCore();
     }
 
