@@ -92,14 +92,15 @@ public class Jobs
     {
         var labTables = LabTables();
         Assert.Equal(3, Preview(() => new BorehollPassportCreator().Create(Boreholl(1), labTables)).Pages.Count);
-        Assert.Equal("156*", labTables[LabTypes.Class5F29].Rows[1][0]);
+        Assert.Equal("156", labTables[LabTypes.Class5F29].Rows[1][0]);
     }
 
     [Fact]
     public void PassportsOfEveryKind()
     {
-        var boreholls = new[] { 0, 1, 2, 9 }.Select(kind => Boreholl(kind + 1, (BorehollKind)kind)).ToList();
+        var boreholls = new[] { 0, 1, 2 }.Select(kind => Boreholl(kind + 1, (BorehollKind)kind)).ToList();
         Assert.Equal(5, Preview(() => new BorehollPassportCreator().Create(boreholls, boreholls.ToDictionary(boreholl => boreholl.Id, boreholl => LabTables()))).Pages.Count);
+        Assert.Throws<ArgumentOutOfRangeException>(() => new BorehollPassportCreator().Create(Boreholl(9, (BorehollKind)9), null));
     }
 
     [Fact]

@@ -2,5 +2,5 @@ namespace DRARARO_Utils.PrintServices;
 
 public enum Paper
 {
-    A4 = PaperKind.A4
+    A4 = (int)PaperKind.A4
 }

@@ -77,6 +77,7 @@ namespace TorroDex.GraphicalFormBuilders
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -103,7 +104,7 @@ namespace TorroDex.GraphicalFormBuilders
             layersPage.BindData(boreholl, labTables);
             layersPage.CreateDocument();
 
-            DataTable f29Table = labTables[LabTypes.Class5F29];
+            DataTable f29Table = labTables[LabTypes.Class5F29].Copy();
             foreach (DataRow row in f29Table.Rows)
             {
                 if (row["col1010"].ToString() == "156")
@@ -113,7 +114,7 @@ namespace TorroDex.GraphicalFormBuilders
             }
 
             var resistantPage = new BorehollPassportProbes();
-            resistantPage.BindData(boreholl, labTables);
+            resistantPage.BindData(boreholl, new(labTables) { [LabTypes.Class5F29] = f29Table });
             resistantPage.CreateDocument();
 
             report.Pages.AddRange(passportPage.Pages);
