@@ -54,30 +54,23 @@ namespace TorroDex.GraphicalFormBuilders
         #region Privates
         private void ProcessBoreholl(Boreholl boreholl, Dictionary<LabTypes, DataTable> labTables, XtraReport report)
         {
-            try
+            if (boreholl.LateralResistanceProbes == null)
+                boreholl.LateralResistanceProbes = new Dictionary<double, double>();
+            if (boreholl.HeadResistanceProbes == null)
+                boreholl.HeadResistanceProbes = new Dictionary<double, double>();
+            switch (boreholl.BorehollKind)
             {
-                if (boreholl.LateralResistanceProbes == null)
-                    boreholl.LateralResistanceProbes = new Dictionary<double, double>();
-                if (boreholl.HeadResistanceProbes == null)
-                    boreholl.HeadResistanceProbes = new Dictionary<double, double>();
-                switch (boreholl.BorehollKind)
-                {
-                    case BorehollKind.MainBorehollKind:
-                        UpdatePassport(boreholl, labTables, report);
-                        break;
-                    case BorehollKind.SimpleStaticSoundingBorehollKind:
-                        AppendGraph(boreholl, report);
-                        break;
-                    case BorehollKind.DynamicSoundingBorehollKind:
-                        AppendGraph(boreholl, report);
-                        break;
-                    default:
-                        throw new ArgumentOutOfRangeException();
-                }
-            }
-            catch (Exception)
-            {
-                throw;
+                case BorehollKind.MainBorehollKind:
+                    UpdatePassport(boreholl, labTables, report);
+                    break;
+                case BorehollKind.SimpleStaticSoundingBorehollKind:
+                    AppendGraph(boreholl, report);
+                    break;
+                case BorehollKind.DynamicSoundingBorehollKind:
+                    AppendGraph(boreholl, report);
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException();
             }
         }
 
@@ -104,7 +97,8 @@ namespace TorroDex.GraphicalFormBuilders
             layersPage.BindData(boreholl, labTables);
             layersPage.CreateDocument();
 
-            DataTable f29Table = labTables[LabTypes.Class5F29].Copy();
+            labTables = new(labTables) { [LabTypes.Class5F29] = labTables[LabTypes.Class5F29].Copy() };
+            DataTable f29Table = labTables[LabTypes.Class5F29];
             foreach (DataRow row in f29Table.Rows)
             {
                 if (row["col1010"].ToString() == "156")
@@ -114,7 +108,7 @@ namespace TorroDex.GraphicalFormBuilders
             }
 
             var resistantPage = new BorehollPassportProbes();
-            resistantPage.BindData(boreholl, new(labTables) { [LabTypes.Class5F29] = f29Table });
+            resistantPage.BindData(boreholl, labTables);
             resistantPage.CreateDocument();
 
             report.Pages.AddRange(passportPage.Pages);
