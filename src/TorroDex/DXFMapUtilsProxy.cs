@@ -4,10 +4,10 @@ namespace TorroDex
 {
     public class DXFMapUtilsProxy
     {
-        public static void FundOutDXFExport(int iFO_ID, string sFO_REQ_NMB, string sFO_GML)
+        public static void FundOutDXFExport(int id, string reqNumber, string gml)
         {
-            var objFODXFr = new FundOutDXFExport();
-            objFODXFr.Export(iFO_ID, sFO_REQ_NMB, sFO_GML);
+            var exporter = new FundOutDXFExport();
+            exporter.Export(id, reqNumber, gml);
         }
     }
 }
