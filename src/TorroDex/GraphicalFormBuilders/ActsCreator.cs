@@ -39,11 +39,11 @@ namespace TorroDex.GraphicalFormBuilders
             var report = new AcceptanceReport();
             report.BindData(info);
             report.CreateDocument();
-            var report2 = new InventoryNameplates();
-            report2.BindData(info.OrdId);
-            report2.CreateDocument();
+            var nameplates = new InventoryNameplates();
+            nameplates.BindData(info.OrdId);
+            nameplates.CreateDocument();
 
-            report.Pages.AddRange(report2.Pages);
+            report.Pages.AddRange(nameplates.Pages);
 
             report.ShowPreview();
         }
