@@ -29,9 +29,9 @@ namespace TorroDex.GraphicalFormBuilders
         {
             try
             {
-                var createProfileImage = new ReportImageCreator<T, TB>(entity, EntityDrawer);
-                var image = createProfileImage.GenerateImage();
-                var reportBuilder = CreateReport(createProfileImage, image);
+                var imageCreator = new ReportImageCreator<T, TB>(entity, EntityDrawer);
+                var image = imageCreator.GenerateImage();
+                var reportBuilder = CreateReport(imageCreator, image);
                 reportBuilder.Execute();
             }
             catch (Exception exc)
@@ -43,19 +43,19 @@ namespace TorroDex.GraphicalFormBuilders
             }
         }
 
-        private CreateReport<T, TR> CreateReport(ReportImageCreator<T, TB> createProfileImage, Image image)
+        private CreateReport<T, TR> CreateReport(ReportImageCreator<T, TB> imageCreator, Image image)
         {
             if (report == null)
             {
                 return new CreateReport<T, TR>(r =>
                                                    {
-                                                       r.BindData(entity, image, createProfileImage.Scale);
+                                                       r.BindData(entity, image, imageCreator.Scale);
                                                        r.ShowPreview();
                                                    });
             }
             return new CreateReport<T, TR>(r =>
                                                {
-                                                   r.BindData(entity, image, createProfileImage.Scale);
+                                                   r.BindData(entity, image, imageCreator.Scale);
                                                    r.CreateDocument();
                                                    report.Pages.AddRange(r.Pages);
                                                });
