@@ -1,5 +1,4 @@
 using DRARARO_Drawer.Commands.City;
-using TorroDex.GraphicalFormBuilders;
 
 namespace TorroDex.GraphicalFormBuilders
 {
